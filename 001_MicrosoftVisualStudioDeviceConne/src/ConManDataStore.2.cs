@@ -313,6 +313,12 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		internal const int AttributeException = 21;
 		internal const int AlreadyExistsException = 22;
 		internal const int PlatformException = 23;
+		internal const int PropertyAlreadyExists = 24;
+		internal const int PropertyNotFound = 25;
+		internal const int ParallelArraysMustBeEqual = 26;
+		internal const int PathAlreadyInFileContainer = 27;
+		internal const int PackageTypeAlreadyExists = 28;
+		internal const int PackageAlreadyExists = 29;
 		internal const int AttributeName = 1000;
 		internal const int AttributeReadOnly = 1001;
 		internal const int AttributeProtected = 1002;
