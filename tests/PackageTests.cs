@@ -26,7 +26,7 @@ public class PackageTests
 		Assert.Equal(2, tools.EnumeratePackageTypes().Cast<IPackageType>().Count());
 
 		AlreadyExistsException e = Assert.Throws<AlreadyExistsException>(() => tools.AddPackageType("arm"));
-		Assert.Equal("The package type arm already exists.", e.Message);
+		Assert.Equal("Package type error: arm", e.Message);
 		tools.RemovePackageType("X86");
 		Assert.Throws<NotFoundException>(() => tools.RemovePackageType("X86"));
 		packages.RemovePackage("Runtime");

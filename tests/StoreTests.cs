@@ -47,7 +47,7 @@ public class StoreTests
 		packages.AddPackage("Tools");
 
 		AlreadyExistsException exists = Assert.Throws<AlreadyExistsException>(() => packages.AddPackage("tools"));
-		Assert.Equal("The package tools already exists.", exists.Message);
+		Assert.Equal("Package error: tools", exists.Message);
 
 		DataStoreException[] exceptions = new DataStoreException[] {
 			new DataStoreException(), new ReadOnlyException(), new ProtectedException(),
