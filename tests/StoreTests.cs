@@ -59,4 +59,11 @@ public class StoreTests
 		Assert.All(exceptions, e => Assert.DoesNotContain("Unable to get string", e.Message));
 		Assert.Equal(exceptions.Length, exceptions.Select(e => e.HResult).Distinct().Count());
 	}
+
+	[Fact]
+	public void CategoryAttributesKeepGivenTextAndLocalizeIds()
+	{
+		Assert.Equal("Connection", new SRCategoryAttribute("Connection").Category);
+		Assert.Equal("Platform", new SRCategoryAttribute(SR.TagPlatform).Category);
+	}
 }

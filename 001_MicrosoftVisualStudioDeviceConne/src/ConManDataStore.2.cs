@@ -214,13 +214,15 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 	{
 		/// <summary>
 		/// The resource id is kept so the localized text can be looked up lazily on first read. The
-		/// string constructor leaves it at 0.
+		/// string constructor leaves it at 0 and marks its given text as already in place.
 		/// </summary>
 		private int description;
 		private bool replaced = false;
 		
 		public SRDescriptionAttribute(string description) : base(description)
-		{ }
+		{
+			replaced = true;
+		}
 
 		public SRDescriptionAttribute(int description) : base(description.ToString())
 		{
@@ -246,7 +248,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 	[AttributeUsage(AttributeTargets.All)]
 	internal sealed class SRCategoryAttribute : System.ComponentModel.CategoryAttribute 
 	{
-		private int category;
+		private int category = -1;
 		
 		public SRCategoryAttribute(string category) : base(category) 
 		{ }
@@ -258,10 +260,13 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		
 		/// <summary>
 		/// The framework passes in the category text set in the base constructor, which is the id
-		/// as a decimal string, so it is converted back to an int here.
+		/// as a decimal string, so it is converted back to an int here. The string constructor
+		/// leaves the id at -1; its text is a category name that the framework localizes.
 		/// </summary>
 		protected override string GetLocalizedString(string value)
 		{
+			if (category < 0)
+				return base.GetLocalizedString(value);
 			return SR.GetString(Convert.ToInt32(value));
 		}
 	}
@@ -280,7 +285,8 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		private static bool loading = false;
 		/// <summary>
 		/// This is the single lazily created instance. The loading flag stops a re-entrant
-		/// GetLoader, called while SR is still being built, from starting a second construction.
+		/// GetLoader, called on the same thread while SR is still being built, from starting a
+		/// second construction; other threads wait on the lock.
 		/// </summary>
 		private static SR loader = null;
 		private ResourceManager resources;
@@ -411,7 +417,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		{
 			// Double-checked creation: the unlocked test avoids taking the lock once the loader
 			// exists, and it is repeated inside the lock.
-			if (loader == null && !loading)
+			if (loader == null)
 			{
 				lock(typeof(SR))
 				{
