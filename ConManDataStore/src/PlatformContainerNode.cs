@@ -41,7 +41,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// Make sure the Platform value doesn't exists. 
 			if (FindPlatform(szName) != null)
 			{
-				throw new AlreadyExistsException(SR.GetString(23, new object[] { szName }));
+				throw new AlreadyExistsException(SR.GetString(SR.PlatformException, szName));
 			}
 			
 			// Create it
@@ -89,7 +89,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// ignored.
 			if (platform == null)
 			{
-				throw new NotFoundException(SR.GetString(23, new object[] { szName }));
+				throw new NotFoundException(SR.GetString(SR.PlatformException, szName));
 			}
 
 			// If this node has the Protected attribute set, throw an exception

@@ -31,7 +31,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			{
 				// Rethrow a store-loading exception. 
 				throw new StoreLoadingException(
-					SR.GetString(16, new object[] { ConManDataStore.TagPlatform }));
+					SR.GetString(SR.StoreLoadingException, ConManDataStore.TagPlatform));
 			}
 		}
 

@@ -42,7 +42,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// is created, so a duplicate name leaves the document unchanged.
 			if (FindDevice(szName) != null)
 			{
-				throw new AlreadyExistsException(SR.GetString(12, new object[] { szName }));
+				throw new AlreadyExistsException(SR.GetString(SR.DeviceException, szName));
 			}
 			
 			// Create the device node 
@@ -91,7 +91,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// doing nothing.
 			if (device == null)
 			{
-				throw new NotFoundException(SR.GetString(12, new object[] { szName }));
+				throw new NotFoundException(SR.GetString(SR.DeviceException, szName));
 			}
 
 			// If this node has the Protected attribute set, throw an exception

@@ -43,7 +43,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			if (FindStartup(szName) != null)
 			{
 				throw new AlreadyExistsException(
-					SR.GetString(19, new object[] { szName }));
+					SR.GetString(SR.StartupException, szName));
 			}
 			
 			// Create the new startup node through the owning store. 
@@ -88,7 +88,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// Removing a name that does not exist throws NotFoundException.
 			if (startupNode == null)
 			{
-				throw new NotFoundException(SR.GetString(19, new object[] { szName }));
+				throw new NotFoundException(SR.GetString(SR.StartupException, szName));
 			}
 
 			// If the Protected attribute is set, throw an exception

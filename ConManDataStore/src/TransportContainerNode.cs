@@ -42,7 +42,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			if (FindTransport(szName) != null)
 			{
 				throw new AlreadyExistsException(
-					SR.GetString(13, new object[] { szName }));
+					SR.GetString(SR.TransportException, szName));
 			}
 
 			// Create the new transport node through the owning store. 
@@ -89,7 +89,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// Removing a name that does not exist throws NotFoundException.
 			if (transportNode == null)
 			{
-				throw new NotFoundException(SR.GetString(13, new object[] { szName }));
+				throw new NotFoundException(SR.GetString(SR.TransportException, szName));
 			}
 
 			// If the Protected attribute is set, throw an exception

@@ -33,7 +33,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			catch (Exception)
 			{
 				throw new StoreLoadingException(
-					SR.GetString(16, new object[] { ConManDataStore.TagTransport }));
+					SR.GetString(SR.StoreLoadingException, ConManDataStore.TagTransport));
 			}
 		}
 
