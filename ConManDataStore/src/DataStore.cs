@@ -677,7 +677,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
 		public ITransportSettings TransportSettings {
 			get {
 				Node tsettings = null;
-				tsettings = this.FindChild( String.Copy( "Default" ), ConManDataStore.TagTransportSettings, typeof( TransportSettingsNode) );
+				tsettings = this.FindChild( "Default", ConManDataStore.TagTransportSettings, typeof( TransportSettingsNode) );
 				return( (ITransportSettings) tsettings );
 			}
 		}
@@ -685,7 +685,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
 		public IStartupSettings StartupSettings {
 			get {
 				Node ssettings = null;
-				ssettings = this.FindChild( String.Copy( "Default" ), ConManDataStore.TagStartupSettings, typeof( StartupSettingsNode) );
+				ssettings = this.FindChild( "Default", ConManDataStore.TagStartupSettings, typeof( StartupSettingsNode) );
 				return( (IStartupSettings) ssettings );
 			}
 		}
@@ -1205,7 +1205,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
 		public IFileContainer Files {
 			get {
 				Node n = null;
-				n = this.FindChild( String.Copy( "Default" ), ConManDataStore.TagFiles, typeof( FileContainerNode) );
+				n = this.FindChild( "Default", ConManDataStore.TagFiles, typeof( FileContainerNode) );
 				return( (IFileContainer) n );
 			}
 		}

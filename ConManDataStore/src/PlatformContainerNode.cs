@@ -107,9 +107,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		/// <returns>A list of strings, all device platform names.</returns>
 		public IEnumerable EnumeratePlatformNames()
 		{
-			// The cast assumes EnumerateAttributes returns an ArrayList, and it fails at run time
-			// if that ever changes.
-			return (ArrayList)EnumerateAttributes(ConManDataStore.TagPlatform, ConManDataStore.AttributeName);
+			return EnumerateAttributes(ConManDataStore.TagPlatform, ConManDataStore.AttributeName);
 		}
 
 		/// <summary>

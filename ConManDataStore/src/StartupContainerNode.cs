@@ -110,7 +110,6 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		public IEnumerable EnumerateStartupsAgainstDevice(IDevice piDevice, string[] aszProperties)
 		{
 			IList listAll;
-			IList c;
 			StartupNode each = null;
 
 			// An empty property array is rejected here, even though MatchDevice alone would match
@@ -121,11 +120,10 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			}
 			listAll = (IList)(EnumerateStartups());
 			
-			c = listAll;
 			// The index only advances when an item is kept, because RemoveAt shifts the following
 			// items down. For example, in [A,B,C] where B fails, C moves to index 1 and is checked
 			// next.
-			for (int i = 0; i < c.Count; /* nothing */)
+			for (int i = 0; i < listAll.Count; /* nothing */)
 			{
 				each = (StartupNode)listAll[i];
 				if (!each.MatchDevice(piDevice, aszProperties))

@@ -112,7 +112,6 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 		public IEnumerable EnumerateTransportsAgainstDevice(IDevice piDevice, string[] aszProperties)
 		{
 			IList listAll;
-			IList c;
 			TransportNode each = null;
 
 			// An empty property array is rejected here, although MatchDevice on its own would
@@ -124,11 +123,10 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 			// The cast assumes EnumerateTransports returns an IList that supports removal.
 			listAll = (IList)(EnumerateTransports());
 
-			c = listAll;
 			// The index only advances when an item is kept, because RemoveAt shifts the following
 			// items down. For example, with items [A,B,C] where B fails, i stays at 1 after B is
 			// removed and then checks C.
-			for (int i = 0; i < c.Count; )
+			for (int i = 0; i < listAll.Count; )
 			{
 				each = (TransportNode)listAll[i];
 				if (!each.MatchDevice(piDevice, aszProperties))

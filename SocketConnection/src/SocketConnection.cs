@@ -74,9 +74,7 @@ class SocketConnection : IConnection
         int nb;
         int bytesRead = 0;
 
-        // The uint cast is reached only after the negative check, so the size is the requested
-        // count.
-        Byte[] buffer = new Byte[(uint)numBytes];
+        Byte[] buffer = new Byte[numBytes];
 
         // A zero-byte request returns the empty buffer without touching the socket.
         if (numBytes == 0)
