@@ -906,19 +906,19 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
 				throw new ArgumentErrorException();
 			} // if
 
-			FileNode platformNode = null;
-			platformNode = (FileNode) this.FindFile( szFilePath );
+			FileNode fileNode = null;
+			fileNode = (FileNode) this.FindFile( szFilePath );
 
-			if ( platformNode == null ) {
+			if ( fileNode == null ) {
 				throw new NotFoundException(SR.GetString(
                     SR.PathAlreadyInFileContainer, szFilePath));
 			} // if
 
-			if ( platformNode.Protected ) {
+			if ( fileNode.Protected ) {
 				throw new ProtectedException();
 			} // if
 
-			m_XmlNode.RemoveChild( platformNode.m_XmlNode );
+			m_XmlNode.RemoveChild( fileNode.m_XmlNode );
 		}
 
 		public IEnumerable EnumerateFiles() {
@@ -1030,10 +1030,10 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
                 throw new ArgumentErrorException();
             }
 
-			IEnumerable platforms = null;
-			platforms = this.EnumerateNodes( ConManDataStore.TagPackageType, typeof( PackageTypeNode ) );
+			IEnumerable packageTypes = null;
+			packageTypes = this.EnumerateNodes( ConManDataStore.TagPackageType, typeof( PackageTypeNode ) );
 
-			foreach ( PackageTypeNode node in platforms ) {
+			foreach ( PackageTypeNode node in packageTypes ) {
 				if ( node.MatchProperties( aszPropNames, aszPropValues ) ) {
 					return( node );
 				} // if
@@ -1066,10 +1066,10 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
                     SR.GetString(SR.PackageTypeAlreadyExists, szName));
 			} // if
 
-			PackageTypeNode platformNode = ((PackageDataStore)this.m_DataStore).CreatePackageType( szName );
-			m_DataStore.PrependChild( platformNode.m_XmlNode, m_XmlNode );
+			PackageTypeNode packageTypeNode = ((PackageDataStore)this.m_DataStore).CreatePackageType( szName );
+			m_DataStore.PrependChild( packageTypeNode.m_XmlNode, m_XmlNode );
 
-			return( platformNode );
+			return( packageTypeNode );
 		}
 
 		public void RemovePackageType( String szName ) {
@@ -1077,19 +1077,19 @@ namespace Microsoft.VisualStudio.DeviceConnectivity {
 				throw new ArgumentErrorException();
 			} // if
 
-			Node platformNode = null;
-			platformNode = this.FindChild( szName, ConManDataStore.TagPackageType, typeof( PackageTypeNode ) );
+			Node packageTypeNode = null;
+			packageTypeNode = this.FindChild( szName, ConManDataStore.TagPackageType, typeof( PackageTypeNode ) );
 
-			if ( platformNode == null ) {
+			if ( packageTypeNode == null ) {
 				throw new NotFoundException(SR.GetString(
                     SR.PackageTypeAlreadyExists, szName));
 			} // if
 
-			if ( platformNode.Protected ) {
+			if ( packageTypeNode.Protected ) {
 				throw new ProtectedException();
 			} // if
 
-			m_XmlNode.RemoveChild( platformNode.m_XmlNode );
+			m_XmlNode.RemoveChild( packageTypeNode.m_XmlNode );
 		}
 
 		public IEnumerable EnumeratePackageTypeNames() {
