@@ -538,7 +538,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 				0,
 				CSIDL_COMMON_APPDATA,
 				0,
-				0,
+				SHGFP_TYPE_CURRENT,
 				sb);
 
 			if (0 != hr)
@@ -558,7 +558,7 @@ namespace Microsoft.VisualStudio.DeviceConnectivity
 				0,
 				CSIDL_APPDATA,
 				0,
-				0,
+				SHGFP_TYPE_CURRENT,
 				sb);
 
 			if (0 != hr)
