@@ -3,9 +3,6 @@ using System.Xml;
 
 namespace Microsoft.VisualStudio.DeviceConnectivity
 {
-	using System;
-	using System.Xml;
-
 	/// <summary>
 	/// Summary description for StartupDataStore.
 	/// </summary>
